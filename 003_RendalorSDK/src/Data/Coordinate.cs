@@ -1,0 +1,33 @@
+namespace Rendalor.SDK.Data
+{
+    internal class Coordinate
+    {
+        public Coordinate(uint x, uint y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        internal uint X { get; set; }
+        internal uint Y { get; set; }
+
+        public override string ToString()
+        {
+            return GetCordinate();
+        }
+
+        private string GetCordinate()
+        {
+            uint result;
+            if (X > 0xFF)
+            {
+                result = (X << 10) + Y;
+            }
+            else
+            {
+                result = (X << 16) + Y;
+            }
+            return result.ToString("X6");
+        }
+    }
+}

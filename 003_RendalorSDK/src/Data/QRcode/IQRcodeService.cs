@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.QRcode
+{
+    interface IQRcodeService
+    {
+        string GetHexData(QREntity qrEntity);
+    }
+}

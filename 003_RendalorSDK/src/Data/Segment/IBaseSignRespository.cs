@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.Segment
+{
+    interface IBaseSignRespository
+    {
+        string GetHexSign(BaseSign BaseSigns);
+    }
+}

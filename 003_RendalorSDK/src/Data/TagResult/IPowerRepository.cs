@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.TagResult
+{
+    interface IPowerRepository
+    {
+        PowerEntity GetPower(byte value);
+    }
+}

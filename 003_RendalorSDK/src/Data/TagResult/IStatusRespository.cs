@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.TagResult
+{
+    interface IStatusRespository
+    {
+        StatusEntity GetStatus(byte value);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.Wakeup
+{
+    interface IWakeupRespository
+    {
+        string GetHexData(WakeEntity wakeEntity);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendalor.SDK.Data.Wakeup
+{
+    interface IWakeupService
+    {
+        string GetHexData(WakeEntity wakeEntity);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Rendalor.SDK.Enum
+{
+    /// <summary>
+    /// Type of protocol
+    /// </summary>
+    public enum ProtocolType
+    {
+        ASCII,
+        Pixel
+    }
+}

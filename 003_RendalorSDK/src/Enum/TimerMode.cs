@@ -1,0 +1,8 @@
+namespace Rendalor.SDK.Enum
+{
+    public enum TimerMode
+    {
+        T10s,
+        T40s
+    }
+}
