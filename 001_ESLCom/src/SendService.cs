@@ -178,7 +178,7 @@ namespace ESL_Com
                     };
                     ListTagEntity.Add(tagEntity);
                 }
-                Result result1 = Server.Instance.SetData(station, ListTagEntity, ProtocolType.b2, TimerMode.OneTime);
+                Result result1 = Server.Instance.SetData(station, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
                 if (result1.Success)
                 {
                     Result result2 = Server.Instance.Process();
@@ -252,7 +252,7 @@ namespace ESL_Com
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
-            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.b2, TimerMode.OneTime);
+            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
             if (result1.Success)
             {
                 Result result2 = Server.Instance.Process();
@@ -321,7 +321,7 @@ namespace ESL_Com
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
-            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.b2, TimerMode.TreeTime);
+            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T40s);
             if (result1.Success)
             {
                 Result result2 = Server.Instance.Process();
@@ -600,9 +600,9 @@ namespace ESL_Com
 
                 Result r;
                 if (sendTimeMdel == 1)
-                    r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.b2, TimerMode.TreeTime);
+                    r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T40s);
                 else
-                    r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.b2, TimerMode.OneTime);
+                    r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T10s);
                 if (r.Success)
                 {
                     r = Server.Instance.Process();

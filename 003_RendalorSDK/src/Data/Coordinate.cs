@@ -1,6 +1,6 @@
 namespace Rendalor.SDK.Data
 {
-    internal class Coordinate
+    internal class Coordinate : ICoordinate
     {
         public Coordinate(uint x, uint y)
         {

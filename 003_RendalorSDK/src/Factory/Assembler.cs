@@ -138,7 +138,7 @@ namespace Rendalor.SDK.Factory
 
         public static IPayloadDigitRepository CreatePayloadDigitRepository()
         {
-            string nameSpace = AssemblyPath + ".Data.Payload.Digit.Impl.PayloadDigitDigitRepository";
+            string nameSpace = AssemblyPath + ".Data.Payload.Digit.Impl.PayloadDigitRepository";
             object obj = CreateObject(AssemblyPath, nameSpace);
             return obj as IPayloadDigitRepository;
         }

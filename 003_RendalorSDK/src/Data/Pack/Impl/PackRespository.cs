@@ -370,7 +370,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 
 		public string GetPackBootAreaData(int count, string protocol, TimerMode tm)
 		{
-			return string.Format("{0}{1}{2}{3}", tm == TimerMode.UNFIXED ? "0A" : "29",
+			return string.Format("{0}{1}{2}{3}", tm == TimerMode.T10s ? "0A" : "29",
 				GetIndexFlag(), GetLableEntityCount(count), protocol);
 		}
 

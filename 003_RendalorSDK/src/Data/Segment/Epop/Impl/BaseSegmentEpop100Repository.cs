@@ -7,7 +7,7 @@ using Rendalor.SDK.Data.Segment.Impl;
 using Rendalor.SDK.Enum;
 using Rendalor.SDK.Exceptions;
 using Rendalor.SDK.Factory;
-using Result = Rendalor.SDK.Enum.Result;
+using Result = Rendalor.SDK.Result;
 
 namespace Rendalor.SDK.Data.Segment.Epop.Impl
 {

@@ -2,7 +2,7 @@ using System;
 using Rendalor.SDK.Common.Utilities;
 using Rendalor.SDK.Enum;
 using Rendalor.SDK.Exceptions;
-using Result = Rendalor.SDK.Enum.Result;
+using Result = Rendalor.SDK.Result;
 
 namespace Rendalor.SDK.Data.Segment.Epop.Impl
 {

@@ -1,0 +1,8 @@
+namespace Rendalor.SDK.Enum
+{
+    public enum Power
+    {
+        Full,
+        Low
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendalor.SDK.Enum
+{
+    public enum TagStatus
+    {
+        Success,
+        Faild
+    }
+}
