@@ -26,6 +26,15 @@ def answer(ids):
     return "@%04X%s" % (len(records), records)
 
 
+def answer_pack(sock, body):
+    print("pack:", body, flush=True)
+    ids = tag_ids(body)
+    if ids:
+        reply = answer(ids)
+        print("answer:", reply, flush=True)
+        sock.sendall(reply.encode("ascii"))
+
+
 def main(host, port, station_id):
     sock = socket.create_connection((host, int(port)))
     sock.sendall(("%s,0,0" % station_id).encode("ascii"))
@@ -45,15 +54,11 @@ def main(host, port, station_id):
                     break
                 end = 7 + int(buffer[1:7], 16)
                 body, buffer = buffer[7:end], buffer[end:]
-                print("pack:", body, flush=True)
-                ids = tag_ids(body)
-                if ids:
-                    reply = answer(ids)
-                    print("answer:", reply, flush=True)
-                    sock.sendall(reply.encode("ascii"))
+                answer_pack(sock, body)
             else:
-                print("server:", buffer, flush=True)
-                buffer = ""
+                # The SDK sends wake-up and sleep commands without the @ length header.
+                body, buffer = buffer, ""
+                answer_pack(sock, body)
     print("closed", flush=True)
 
 

@@ -84,7 +84,7 @@ namespace Rendalor.SDK.Core
         {
             get
             {
-                return StationList.OfflineStationList;
+                return _stationServer.Client.GetOfflineStatusList;
             }
         }
 
@@ -563,7 +563,7 @@ namespace Rendalor.SDK.Core
 
         private Result SetData(string stationId, IList<TagEntity> tagEntityList, Work work, bool includeStation, bool isLower)
         {
-            return SetData(stationId, tagEntityList, ProtocolType.ASCII, TimerMode.T10s);
+            return SetData(stationId, tagEntityList, work, includeStation, isLower, ProtocolType.ASCII, TimerMode.T10s);
         }
 
         private static IPayloadEntity GetPayloadDigitList(string stationId, TagEntity tagEntity)
@@ -844,7 +844,7 @@ namespace Rendalor.SDK.Core
             else
             {
                 var tagArray2 = tagEntityList.ToList();
-                tagArray2.Sort((x, y) => int.Parse(x.TagId).CompareTo(int.Parse(y.TagId)));             
+                tagArray2.Sort((x, y) => int.Parse(x.TagId, NumberStyles.HexNumber).CompareTo(int.Parse(y.TagId, NumberStyles.HexNumber)));             
                 payloadEntities.Add(new PayloadDigitEntity { TagId = tagArray2[0].TagId, StationId = stationID });
                 payloadEntities.Add(new PayloadDigitEntity { TagId = tagArray2[tagArray2.Count - 1].TagId, StationId = stationID });
 
