@@ -17,6 +17,17 @@ namespace Rendalor.Tests
             Assert.Equal(27 * 104 * 2, data.Length);
             Assert.StartsWith("FF00" + new string('0', 50) + "FF00", data);
             Assert.Equal(new string('0', 27 * 102 * 2), data.Substring(27 * 2 * 2));
+
+            // A large image of three grays: the threshold falls between 120 and 200, so the label's
+            // corner, at 50 and 120, is all dark.
+            var large = new Bitmap(800, 600, PixelFormat.Format24bppRgb);
+            using (var graphics = Graphics.FromImage(large))
+            {
+                graphics.Clear(Color.FromArgb(200, 200, 200));
+                graphics.FillRectangle(new SolidBrush(Color.FromArgb(120, 120, 120)), 0, 0, 600, 600);
+                graphics.FillRectangle(new SolidBrush(Color.FromArgb(50, 50, 50)), 0, 0, 100, 600);
+            }
+            Assert.Equal(new string('F', 27 * 104 * 2), ImageReader.GetImageData(0, large));
         }
 
         [Fact]

@@ -45,6 +45,7 @@ namespace Rendalor.Tests
             Assert.Equal("41D6D0", Code.ToGB2312("A中"));
             Assert.Equal("00414E2D", Code.ToUnicode1("A中"));
             Assert.Equal("00410062", Code.ToUnicode2("Ab"));
+            Assert.Equal("1EA0", Code.ToUnicode2("\u1EA0"));
             Assert.Equal("0078", Code.ConvertIntStringToHex("120"));
             Assert.Throws<SdkException>(() => Code.ToGB2312("A\u0001"));
             Assert.Throws<SdkException>(() => Code.ToUnicode2("中"));
@@ -55,6 +56,7 @@ namespace Rendalor.Tests
         {
             var hex = new Segment170Repository().GetHexData(new Esl170Entity { Data0 = "1.5", Data3 = "7" });
             Assert.Equal("4141414141410105" + "41414141" + "41414141" + "41414107" + "40404040" + "410400000000", hex);
+            Assert.Throws<SdkException>(() => new Segment170Repository().GetHexData(new Esl170Entity { Data1 = "12345" }));
 
             var sign = new BaseSign();
             sign.BaseBinaries.Add(new BaseSignBinary { SignStatus = SignStatus.Flash });

@@ -65,12 +65,12 @@ namespace Rendalor.Tests
             {
                 Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T10(Tags("L3/A00001", "L3/A00002")));
                 var pack = station.ReadPack();
-                Assert.StartsWith("0A000000020111HT*08A00001", pack.Substring(7));
+                Assert.StartsWith("0A000000020111HT*09L3A00001", pack.Substring(7));
                 station.Answer(Station.Record("A00001"), Station.Record("A00002"));
                 Assert.Equal("{" + Ok("L3/A00001") + "," + Ok("L3/A00002") + "}", Message("L3"));
 
                 Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T40(Tags("L3/A00003")));
-                Assert.StartsWith("29000000010111HT*08A00003", station.ReadPack().Substring(7));
+                Assert.StartsWith("29000000010111HT*09L3A00003", station.ReadPack().Substring(7));
                 station.Answer(Station.Record("A00003"));
                 Assert.Equal("{" + Ok("L3/A00003") + "}", Message("L3"));
             }
@@ -91,7 +91,7 @@ namespace Rendalor.Tests
             using (var station = new Station("L4"))
             {
                 Assert.Equal("{\"result\":\"Success\"}", Service.SendLabels_T40(Tags("L4/A00001", "L4/A00002")));
-                Assert.StartsWith("29000000020111HT*08A00001", station.ReadPack().Substring(7));
+                Assert.StartsWith("29000000020111HT*09L4A00001", station.ReadPack().Substring(7));
                 station.Answer(Station.Record("A00001"), Station.Record("A00002"));
                 Assert.Equal("{" + Ok("L4/A00001") + "," + Ok("L4/A00002") + "}", Message("L4"));
             }

@@ -9,6 +9,7 @@ using Rendalor.SDK.Core;
 using Rendalor.SDK.Entity;
 using Rendalor.SDK.Enum;
 using Rendalor.SDK.Event;
+using Rendalor.SDK.Exceptions;
 using Xunit;
 using Font = Rendalor.SDK.Enum.Font;
 
@@ -68,7 +69,8 @@ namespace Rendalor.Tests
                     Element(Feild.Line, Font.Hline, "120"),
                     Element(Feild.Battery, Font.Battery, "9"),
                     Element(Feild.QRCode, Font.q21px, "hello"),
-                    Element(Feild.Image, Font.Image, imageFile)),
+                    Element(Feild.Image, Font.Image, imageFile),
+                    Element(Feild.Text, Font.f12px, new string('A', 260))),
                 Tag("A00002", Pattern.UpdatedUicode1Pattern, Element(Feild.Text, Font.u12px, "中"), Element(Feild.Flash, Font.Flash, "10")),
                 Tag("A00003", Pattern.UpdatedUicode2Pattern, Element(Feild.Text, Font.u16px, "Ab"))
             };
@@ -87,13 +89,24 @@ namespace Rendalor.Tests
                 Assert.Contains("4E2D", pack);
                 Assert.Contains("000A", pack);
                 Assert.EndsWith("|001AA0000305080200030800410062", pack);
+                Assert.Contains("F0020003024141414141", pack);
 
                 station.Answer(Station.Record("A00001"), Station.Record("A00002"), Station.Record("A00003"));
                 var args = Station.Await(result);
                 Assert.Same(extdata, args.ExtData);
                 Assert.Equal(Work.UpdateData, args.Work);
                 Assert.Equal(new[] { "A00001", "A00002", "A00003" }, args.ResultList.Select(r => r.TagId));
+
+                // An answer longer than the 2048 bytes of one read comes back whole.
+                var many = Enumerable.Range(0x100, 120).Select(i => Tag(i.ToString("X6"), Pattern.UpdatedPattern, Element(Feild.Text, Font.f12px, "A"))).ToList();
+                result = station.NextResult();
+                Assert.Same(Result.Ok, Server.Instance.SetData("R9", many));
+                Assert.Same(Result.Ok, Server.Instance.Process());
+                station.ReadPack();
+                station.Answer(many.Select(t => Station.Record(t.TagId)).ToArray());
+                Assert.Equal(120, Station.Await(result).ResultList.Count);
             }
+            Assert.Throws<SdkException>(() => Server.Instance.SetData("R9", new List<TagEntity> { Tag("A00005", Pattern.UpdatedPattern, Element(Feild.QRCode, Font.q21px, new string('x', 100))) }));
         }
 
         [Fact]
@@ -112,7 +125,7 @@ namespace Rendalor.Tests
                 Assert.Same(Result.Ok, Server.Instance.Process());
 
                 var pack = station.ReadPack();
-                Assert.StartsWith("29000000020111HT*08B000010001000040HT$", pack.Substring(7));
+                Assert.StartsWith("29000000020111HT*09R0B000010001000040HT$", pack.Substring(7));
                 var twoRows = "FF" + new string('0', 52) + "FF" + new string('0', 52);
                 Assert.Contains("HT&3CB00001340101" + twoRows, pack);
                 Assert.Contains("HT&3CB00002340101" + twoRows, pack);
@@ -203,9 +216,9 @@ namespace Rendalor.Tests
 
                 result = station.NextResult();
                 var tags = new List<TagEntity> { new TagEntity { TagId = "F0000B" }, new TagEntity { TagId = "F00001" } };
-                Assert.Same(Result.Ok, Server.Instance.SetWrork("R4", tags, 0, true));
+                Assert.Same(Result.Ok, Server.Instance.SetWrork("R4", tags, 30, true));
                 Assert.Same(Result.Ok, Server.Instance.Process());
-                Assert.StartsWith("0A000000020101HT*09R4F00001000A", station.ReadPack());
+                Assert.StartsWith("0A000000020101HT*09R4F00001000A001E41", station.ReadPack());
                 station.Answer(Station.Record("F00001"), Station.Record("F0000B"));
                 Station.Await(result);
             }

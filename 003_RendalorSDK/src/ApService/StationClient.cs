@@ -217,7 +217,10 @@ namespace Rendalor.SDK.ApService
                     _client.Linker.Send("$");
                     _data = Utils.GetSubString(data, 5);
                     _data = OnSerialError(_data);
-                    _client.OnRes(Utils.GetSubString(data.Trim('$'), 5));
+                    if (!string.IsNullOrEmpty(_data))
+                    {
+                        _client.OnRes(_data);
+                    }
                     OnPushSucsB();
                 }
                 else
@@ -627,23 +630,27 @@ namespace Rendalor.SDK.ApService
         #region Request Response
         internal int RequestUpdate(string id, string data)
         {
-            var client = _clients.FirstOrDefault(clientItem => clientItem._id == id);
-            if (client == null)
+            StationClient client;
+            lock (_clients)
             {
-                return -1;
-            }
+                client = _clients.FirstOrDefault(clientItem => clientItem._id == id);
+                if (client == null)
+                {
+                    return -1;
+                }
 
-            if (!(client._status is StatusIdle))
-            {
-                return 1;
-            }
+                if (!(client._status is StatusIdle))
+                {
+                    return 1;
+                }
 
-            if (client._requestUpdateLock)
-            {
-                return 1;
-            }
+                if (client._requestUpdateLock)
+                {
+                    return 1;
+                }
 
-            client._requestUpdateLock = true;
+                client._requestUpdateLock = true;
+            }
             ThreadPool.QueueUserWorkItem(flag =>
             {
                 client.OnReq(data);

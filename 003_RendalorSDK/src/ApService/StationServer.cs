@@ -51,11 +51,11 @@ namespace Rendalor.SDK.ApService
             }
             Task.Factory.StartNew(() =>
             {
-                // The accept loop ends only when Accept or the keep-alive setup throws; the
-                // listening socket is then closed.
+                // The accept loop ends only when Accept throws; the listening socket is then
+                // closed. A client whose keep-alive setup throws is closed and the loop goes on.
                 while (true)
                 {
-                    Socket remote;
+                    Socket remote = null;
                     try
                     {
                         remote = socket.Accept();
@@ -65,7 +65,12 @@ namespace Rendalor.SDK.ApService
                     }
                     catch
                     {
-                        break;
+                        if (remote == null)
+                        {
+                            break;
+                        }
+                        remote.Close();
+                        continue;
                     }
                     var endPoint = remote.RemoteEndPoint as IPEndPoint;
                     if (endPoint == null)
@@ -122,10 +127,16 @@ namespace Rendalor.SDK.ApService
 
                                 segments.Add(buffer);
 
-                                // Reads into one 2048-byte buffer and keeps going while more data
-                                // turns up within 0.5 s (Poll takes microseconds).
+                                // Reads into a 2048-byte buffer, doubled whenever it is full, and
+                                // keeps going while more data turns up within 0.5 s (Poll takes
+                                // microseconds).
                                 do
                                 {
+                                    if (num == buffer.Length)
+                                    {
+                                        Array.Resize(ref buffer, buffer.Length * 2);
+                                        segments[0] = buffer;
+                                    }
                                     var received = remote.Receive(buffer, num, buffer.Length - num, SocketFlags.None);
                                     if (received == 0)
                                         throw new Exception("result == 0");

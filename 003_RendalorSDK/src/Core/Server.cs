@@ -453,7 +453,7 @@ namespace Rendalor.SDK.Core
                 var packService = new PackService(Assembler.CreatePackRespository());
 
                 //Get Payload
-                var sendData = (switchMode) ? packService.GetWakeupData(tagIDList, stationID) : packService.GetSleepData(tagIDList, stationID);
+                var sendData = (switchMode) ? packService.GetWakeupData(tagIDList, stationID, 0) : packService.GetSleepData(tagIDList, stationID);
                 return sendData;
             }
             catch (Exception exception)
@@ -741,7 +741,7 @@ namespace Rendalor.SDK.Core
             try
             {
                 var packService = new PackService(Assembler.CreatePackRespository());
-                var sendData = isWakeup ? packService.GetWakeupData(tagIDList, stationId) : packService.GetSleepData(tagIDList, stationId);
+                var sendData = isWakeup ? packService.GetWakeupData(tagIDList, stationId, 0) : packService.GetSleepData(tagIDList, stationId);
 
                 var setDataResult = SetData(stationId, new Data
                 {
@@ -864,7 +864,7 @@ namespace Rendalor.SDK.Core
             {
                 var packService = new PackService(Assembler.CreatePackRespository());
                 var sendData = packService.GetWakeupData(packEntity.LoadEntity.Select(x => x.TagId).ToList()
-                    , stationID);
+                    , stationID, timer);
                 return sendData;
             }
             catch (Exception exception)

@@ -130,7 +130,7 @@ namespace Rendalor.SDK.Common.Coding
                     new HexRange(0X01A0, 0X01CF),
                     new HexRange(0X01F0, 0X01FF),
                     new HexRange(0X0210, 0X021F),
-                    new HexRange(0X1EA0, 0X021F),
+                    new HexRange(0X1EA0, 0X1EFF),
                     new HexRange(0X0370, 0X03CF),
                     new HexRange(0X0400, 0X045F),
                     new HexRange(0X0490, 0X04FF),

@@ -135,7 +135,7 @@ namespace Rendalor.SDK.Common.Imaging
         {
             // Returns a text picture with one line per row, where a pixel of exactly 255 is a
             // space and every other value is a dot (254 gives a dot). The gray values are also
-            // written into an 8-bit bitmap.
+            // written into an 8-bit bitmap, which is then disposed.
             var sb = new StringBuilder();
             var width = srcBitmap.Width;
             var height = srcBitmap.Height;
@@ -174,6 +174,7 @@ namespace Rendalor.SDK.Common.Imaging
 
             srcBitmap.UnlockBits(srcData);
             grayBitmap.UnlockBits(grayData);
+            grayBitmap.Dispose();
 
             return sb.ToString();
         }
@@ -258,7 +259,7 @@ namespace Rendalor.SDK.Common.Imaging
                 s0 += i * bitcount[i];//求灰度值的前景总和
                 double feng0 = s0 / pf;//前景平均灰度值
                 double feng1 = (w0 - s0) / pb;//背景平均灰度值
-                double pf_pb_fengdu = pf * pb * (feng0 - feng1) * (feng0 - feng1);//最大类间方差的推导公式求解
+                double pf_pb_fengdu = (double)pf * pb * (feng0 - feng1) * (feng0 - feng1);//最大类间方差的推导公式求解
                 // Strict > keeps the first best cut. For example, with 100 pixels at 0 and 100 at
                 // 255, i = 0 already gives 100 * 100 * 255^2, later cuts only tie, and the
                 // threshold stays 0, so the dark pixels become 1.

@@ -31,8 +31,9 @@ namespace Rendalor.SDK.Data.Pack
         /// </summary>
         /// <param name="tagIDList"></param>
         /// <param name="stationId"></param>
+        /// <param name="timer"></param>
         /// <returns></returns>
-        string GetWakeupData(System.Collections.Generic.List<string> tagIDList, string stationId);
+        string GetWakeupData(System.Collections.Generic.List<string> tagIDList, string stationId, int timer);
 
         /// <summary>
         /// 立即维持休眠ID

@@ -163,8 +163,8 @@ namespace Rendalor.SDK.Data.Digit.Impl
                 throw new SdkException("data is null");
             }
             int dataLen = GetHexData(digit).Length/2;
-            var packLen = (byte) (4 + dataLen);
-            var len = packLen > 0xF0 ? (byte) 0xF0 : packLen;
+            var packLen = 4 + dataLen;
+            var len = packLen > 0xF0 ? (byte) 0xF0 : (byte) packLen;
             return len;
         }
 

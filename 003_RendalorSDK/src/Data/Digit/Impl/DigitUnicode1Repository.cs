@@ -73,9 +73,9 @@ namespace Rendalor.SDK.Data.Digit.Impl
                 throw new SdkException(Result.InvalidFlashCount, "Invalid data {0}, Flash feild must be an integer",
                                        data);
             }
-            if (intData > 1800)
+            if (intData >= 1800)
             {
-                throw new SdkException(Result.InvalidBarcodeSize,
+                throw new SdkException(Result.InvalidFlashCount,
                                        "Flashing must between 0 and 1800,and does not contain 1800");
             }
             return intData;

@@ -21,6 +21,7 @@ namespace Rendalor.SDK.Data.Image.Impl
                 string hexByte = Dotmatrix.PointerFun(bitmapData);
                 uint imageWidth = Convert.ToUInt32(bitmapData.Width);
                 uint imageHeight = Convert.ToUInt32(bitmapData.Height);
+                bitmapData.Dispose();
                 var hexData = new System.Text.StringBuilder();
                 hexData.Append(image.Flag.ToString("X2"));
                 hexData.Append(GetStartCoordinate(image));
@@ -43,11 +44,13 @@ namespace Rendalor.SDK.Data.Image.Impl
         {
             System.IO.FileStream fileStream = null;
             System.Drawing.Graphics graphics = null;
+            System.Drawing.Image dotMatrirxImage = null;
+            Bitmap newImage = null;
             try
             {
                 fileStream = new System.IO.FileStream(image.Data, System.IO.FileMode.Open, System.IO.FileAccess.Read,
                                                       System.IO.FileShare.ReadWrite);
-                var dotMatrirxImage = System.Drawing.Image.FromStream(fileStream, true);
+                dotMatrirxImage = System.Drawing.Image.FromStream(fileStream, true);
                 double dotMarixWidth = dotMatrirxImage.Width;
                 double dotMarixHeight = dotMatrirxImage.Height;
                 var remainder = dotMarixHeight%8;
@@ -71,7 +74,7 @@ namespace Rendalor.SDK.Data.Image.Impl
                 int usefulDotMarixWidth = Convert.ToInt32(newDotMarixWidth);
                 int usefulDotMarixHeight = Convert.ToInt32(newDotMarixHeight);
 
-                var newImage = new Bitmap(usefulDotMarixWidth, usefulDotMarixHeight);
+                newImage = new Bitmap(usefulDotMarixWidth, usefulDotMarixHeight);
 
                 graphics = Graphics.FromImage(newImage);
                 graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -93,7 +96,7 @@ namespace Rendalor.SDK.Data.Image.Impl
                 newImage.Save(tempPath, System.Drawing.Imaging.ImageFormat.Jpeg);
                 return GetBitmapData(new ImageEntity {Data = tempPath});
             }
-            catch (SdkException e)
+            catch (Exception e)
             {
                 throw new SdkException(Result.InvalidFilePath, e.ToString());
             }
@@ -106,6 +109,14 @@ namespace Rendalor.SDK.Data.Image.Impl
                 if (graphics != null)
                 {
                     graphics.Dispose();
+                }
+                if (newImage != null)
+                {
+                    newImage.Dispose();
+                }
+                if (dotMatrirxImage != null)
+                {
+                    dotMatrirxImage.Dispose();
                 }
             }
         }

@@ -176,7 +176,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 					pack.Append(GetPackBootAreaData(packEntity.LoadEntity.Count, mode, timerMode));
 
 					//  打包区 组包唤醒信息
-					pack.Append(GetPackHTWakeupData(firstLabelID, offset, string.Empty));
+					pack.Append(GetPackHTWakeupData(firstLabelID, offset, includeStation ? firstStationID : string.Empty));
 
 					// 打包区 组包SP信息
 					pack.Append(GetPackHTSP3Data(packEntity, firstLabelID));
@@ -209,8 +209,9 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		/// </summary>
 		/// <param name="tagIDList"></param>
 		/// <param name="stationId"></param>
+		/// <param name="timer">唤醒计时</param>
 		/// <returns></returns>
-		public string GetWakeupData(List<string> tagIDList, string stationId)
+		public string GetWakeupData(List<string> tagIDList, string stationId, int timer)
 		{
 			var wakeupString = string.Empty;
 			var firstLableID = tagIDList[0];
@@ -219,18 +220,19 @@ namespace Rendalor.SDK.Data.Pack.Impl
 
 			if (string.IsNullOrEmpty(stationId.Trim()))
 			{
-				wakeupString = string.Format("{0:X2}000000{1:X2}{2}HT*08{3}{4}0000{5}{6}HT!06{3}{4}32",
+				wakeupString = string.Format("{0:X2}000000{1:X2}{2}HT*08{3}{4}{7:X4}{5}{6}HT!06{3}{4}32",
 					0x0A,
 					tagIDList.Count == 1 ? 0x01 : 0x02,
 					"0101",
 					firstLableID,
 					offset,
 					"41",
-					GetWakeupDataPart(firstLableID, lastLableID));
+					GetWakeupDataPart(firstLableID, lastLableID),
+					timer);
 			}
 			else
 			{
-				wakeupString = string.Format("{0:X2}000000{1:X2}{2}HT*09{3}{4}{5}0000{6}{7}HT!06{4}{5}32",
+				wakeupString = string.Format("{0:X2}000000{1:X2}{2}HT*09{3}{4}{5}{8:X4}{6}{7}HT!06{4}{5}32",
 					0x0A,
 					tagIDList.Count == 1 ? 0x01 : 0x02,
 					"0101",
@@ -238,7 +240,8 @@ namespace Rendalor.SDK.Data.Pack.Impl
 					firstLableID,
 					offset,
 					"41",
-					GetWakeupDataPart(firstLableID, lastLableID));
+					GetWakeupDataPart(firstLableID, lastLableID),
+					timer);
 			}
 			return wakeupString;
 		}

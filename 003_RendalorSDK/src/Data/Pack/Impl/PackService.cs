@@ -28,10 +28,11 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		/// </summary>
 		/// <param name="tagIDList"></param>
 		/// <param name="stationId"></param>
+		/// <param name="timer"></param>
 		/// <returns></returns>
-		public string GetWakeupData(List<string> tagIDList, string stationId)
+		public string GetWakeupData(List<string> tagIDList, string stationId, int timer)
 		{
-			return _dataRespository.GetWakeupData(tagIDList, stationId);
+			return _dataRespository.GetWakeupData(tagIDList, stationId, timer);
 		}
 
 		/// <summary>

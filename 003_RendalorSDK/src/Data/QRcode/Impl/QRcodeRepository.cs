@@ -73,7 +73,10 @@ namespace Rendalor.SDK.Data.QRcode.Impl
             ErrorCorrectionLevel errorLevel = GetErrorCorrectionLevel(qrEntity.ErrorCorrectionLevel);
             var encoder = new QrEncoder(ErrorCorrectionLevel.M);
             QrCode qrCode;
-            encoder.TryEncode(qrEntity.Data, errorLevel, qrData.VersionNum, out qrCode);
+            if (!encoder.TryEncode(qrEntity.Data, errorLevel, qrData.VersionNum, out qrCode))
+            {
+                throw new SdkException(Result.InvalidData, "QR code data {0} does not fit version {1}", qrEntity.Data, qrData.VersionNum);
+            }
             return qrCode;
         }
 

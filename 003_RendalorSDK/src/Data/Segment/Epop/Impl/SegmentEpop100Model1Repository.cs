@@ -15,7 +15,7 @@ namespace Rendalor.SDK.Data.Segment.Epop.Impl
             string result = segment.Data0;
             if (string.IsNullOrEmpty(result))
             {
-                return "XXXX";
+                return "XXXXX";
             }
             if (!Utils.IsHexString(result))
             {

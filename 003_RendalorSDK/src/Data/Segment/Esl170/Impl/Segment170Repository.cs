@@ -144,7 +144,7 @@ namespace Rendalor.SDK.Data.Segment.Esl170.Impl
                 throw new SdkException(Result.InvalidData, "Invalid data {0}:", data);
             }
 
-            if (Common.Utilities.Utils.HasDotString(data))
+            if (Common.Utilities.Utils.HasDotString(data) || data.Length > 4)
             {
                 throw new SdkException(Result.InvalidData, "ArgumentOutOfRangeException:{0}", data);
             }
