@@ -68,11 +68,38 @@ namespace Rendalor.Tests
                 Assert.StartsWith("0A000000020111HT*09L3A00001", pack.Substring(7));
                 station.Answer(Station.Record("A00001"), Station.Record("A00002"));
                 Assert.Equal("{" + Ok("L3/A00001") + "," + Ok("L3/A00002") + "}", Message("L3"));
+                Assert.Equal("{}", Service.GetAllTagResult());
 
                 Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T40(Tags("L3/A00003")));
                 Assert.StartsWith("29000000010111HT*09L3A00003", station.ReadPack().Substring(7));
                 station.Answer(Station.Record("A00003"));
                 Assert.Equal("{" + Ok("L3/A00003") + "}", Message("L3"));
+            }
+        }
+
+        [Fact]
+        public void QueuedPacksKeepTheirTimerAndAFailedPackFreesTheQueue()
+        {
+            using (var station = new Station("L8"))
+            {
+                // Eleven tags go as ten and one; a T40 call in between leaves the second pack at T10.
+                var keys = Enumerable.Range(1, 11).Select(i => "L8/A000" + i.ToString("X2")).ToArray();
+                Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T10(Tags(keys)));
+                Assert.StartsWith("0A0000000A0111", station.ReadPack().Substring(7));
+                Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T40(Tags("X8/A00001")));
+                station.Answer(keys.Take(10).Select(k => Station.Record(k.Substring(3))).ToArray());
+                Assert.StartsWith("0A000000010111HT*09L8A0000B", station.ReadPack().Substring(7));
+                station.Answer(Station.Record("A0000B"));
+                Message("L8");
+                Assert.Equal("{" + Ok("L8/A0000B") + "}", Message("L8"));
+
+                // The station is busy with a pack it has not answered: the queued tag fails and the
+                // queue goes on.
+                Assert.Equal("{\"result\":\"Success\"}", Service.SendLabels_T10(Tags("L8/A00021")));
+                station.ReadPack();
+                Assert.Equal("{\"result\":\"Ok\"}", Service.SendTags_T10(Tags("L8/A00022")));
+                Station.Wait(() => SendService.queue_sendData.Count == 0);
+                Assert.Equal("{\"L8/A00022\":{\"status\":\"Failed\",\"battery\":0,\"signal\":-255}}", Service.GetAllTagResult());
             }
         }
 

@@ -1,6 +1,6 @@
 /*
- * Holds one batch of tag entities, the station string they go to and a nullable update flag, with
- * no validation or logic.
+ * Holds one batch of tag entities, the station string they go to, its timer mode and a nullable
+ * update flag, with no validation or logic.
  */
 using Rendalor.SDK.Entity;
 using System;
@@ -26,6 +26,10 @@ namespace ESL_Com
         /// 是否为更新标签
         /// </summary>
         private bool? isUpdateTag;
+        /// <summary>
+        /// 计时模式：0 为 T10，1 为 T40
+        /// </summary>
+        private int sendTimeMdel;
 
         public List<TagEntity> TagEntity { get { return tagEntity; } set { tagEntity = value; } }
 
@@ -38,5 +42,10 @@ namespace ESL_Com
         /// 是否为更新标签
         /// </summary>
         public bool? isUpdate { get { return isUpdateTag; } set { isUpdateTag = value; } }
+
+        /// <summary>
+        /// 计时模式：0 为 T10，1 为 T40
+        /// </summary>
+        public int SendTimeMdel { get { return sendTimeMdel; } set { sendTimeMdel = value; } }
     }
 }

@@ -32,6 +32,8 @@ namespace ESL_Com
         private static int WAIT_FOR_RETURN = 0;
         public static int WORK_MODE = 0;
         public static int sendTimeMdel = 0;
+        private static int SENDING_TIME_MDEL = 0;
+        private static readonly object SEND_LOCK = new object();
 
         public event Del GetResult;
         public void OnGetResult(String str)
@@ -94,8 +96,11 @@ namespace ESL_Com
                             }
                         }
                         sb.Append(template + ",");
-                        WAIT_FOR_RETURN--;
-                        if (WAIT_FOR_RETURN <= 0) WAIT_FOR_RETURN = 0;
+                        lock (SEND_LOCK)
+                        {
+                            WAIT_FOR_RETURN--;
+                            if (WAIT_FOR_RETURN <= 0) WAIT_FOR_RETURN = 0;
+                        }
                     }
                     OnGetResult(sb.ToString().Substring(0, sb.ToString().Length - 1) + "}");
                     #region 指派发送
@@ -147,7 +152,7 @@ namespace ESL_Com
         {
             String returnStr = "";
             String station = "";
-            Regex regex = new Regex("\"Station\":\"(?'Station'[^\"]*)\",\"TagId\":\"(?'TagId'[^\"]*)\",\"Bitmap\":\"(?'Bitmap'[^\"}]*)\"", RegexOptions.IgnoreCase);
+            Regex regex = new Regex("\"Station\"\\s*:\\s*\"(?'Station'[^\"]*)\"\\s*,\\s*\"TagId\"\\s*:\\s*\"(?'TagId'[^\"]*)\"\\s*,\\s*\"Bitmap\"\\s*:\\s*\"(?'Bitmap'[^\"}]*)\"", RegexOptions.IgnoreCase);
             if (regex.IsMatch(json))
             {
                 List<TagEntity> ListTagEntity = new List<TagEntity>();
@@ -177,6 +182,7 @@ namespace ESL_Com
                         TagType = 0
                     };
                     ListTagEntity.Add(tagEntity);
+                    bit.Dispose();
                 }
                 Result result1 = Server.Instance.SetData(station, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
                 if (result1.Success)
@@ -228,7 +234,7 @@ namespace ESL_Com
                 String tagId = csn[1].Substring(0, csn[1].LastIndexOf("\""));
                 start = keys[2].IndexOf("\"") + 1;
                 end = keys[2].LastIndexOf("\"");
-                String bmp = (keys[2].Substring(start, end - 1));
+                String bmp = (keys[2].Substring(start, end - start));
                 Bitmap bit = GetBitFromBase64(bmp);
                 hs_Station.Add(sta);
                 TagEntity tagEntity = new TagEntity()
@@ -249,6 +255,7 @@ namespace ESL_Com
                     TagType = 0
                 };
                 ListTagEntity.Add(tagEntity);
+                bit.Dispose();
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
@@ -297,7 +304,7 @@ namespace ESL_Com
                 String tagId = csn[1].Substring(0, csn[1].LastIndexOf("\""));
                 start = keys[2].IndexOf("\"") + 1;
                 end = keys[2].LastIndexOf("\"");
-                String bmp = (keys[2].Substring(start, end - 1));
+                String bmp = (keys[2].Substring(start, end - start));
                 Bitmap bit = GetBitFromBase64(bmp);
                 hs_Station.Add(sta);
                 TagEntity tagEntity = new TagEntity()
@@ -318,6 +325,7 @@ namespace ESL_Com
                     TagType = 0
                 };
                 ListTagEntity.Add(tagEntity);
+                bit.Dispose();
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
@@ -350,8 +358,9 @@ namespace ESL_Com
             byte[] bytedata = System.Convert.FromBase64String(pic);
             MemoryStream stream = new System.IO.MemoryStream((byte[])bytedata, 0, bytedata.Length);
             stream.Write(bytedata, 0, bytedata.Length);
-            //转换成图片
-            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(stream);
+            //转换成图片，复制一份，使位图不依赖已关闭的流
+            System.Drawing.Bitmap bitmap;
+            using (System.Drawing.Bitmap source = new System.Drawing.Bitmap(stream)) bitmap = new System.Drawing.Bitmap(source);
             stream.Close();
             return bitmap;
         }
@@ -381,7 +390,7 @@ namespace ESL_Com
             StringBuilder sb = new StringBuilder();
             sb.Append("{");
             sb.Append(SendService.sb_response.ToString());
-            return sb.ToString().Substring(0, sb.ToString().Length - 1) + "}";
+            return sb.ToString().TrimEnd(',') + "}";
         }
         public string SendTags_T10(string json)
         {
@@ -436,7 +445,7 @@ namespace ESL_Com
 
                 start = strs[2].IndexOf("\"") + 1;
                 end = strs[2].LastIndexOf("\"");
-                string bmpStr = strs[2].Substring(start, end - 1);
+                string bmpStr = strs[2].Substring(start, end - start);
 
                 Bitmap bit = GetBitFromBase64(bmpStr);
                 jsonobj.Bmp = bit;//标签数据位图
@@ -479,11 +488,13 @@ namespace ESL_Com
                             TagType = 0
                         };
                         ListTagEntity.Add(tagEntity);
+                        jd.Bmp.Dispose();
                     }
                 }
                 SendData sd = new SendData();
                 sd.TagEntity = ListTagEntity;
                 sd.Station = stationId;
+                sd.SendTimeMdel = sendTimeMdel;
                 this.SendData(sd);
             }
             if (list_all[1].Count > 0)
@@ -515,20 +526,27 @@ namespace ESL_Com
             }
             else if (sd.TagEntity != null && sd.Station != null && sd.TagEntity.Count > 0)
             {
-                queue_sendData.Enqueue(sd);
-                if (queue_sendData.Count <= 1)
+                lock (SEND_LOCK)
                 {
-                    LST_TAG_ENTITY = sd.TagEntity;
-                    stationID = sd.Station;
-                    this.SendData();
+                    queue_sendData.Enqueue(sd);
+                    if (queue_sendData.Count <= 1)
+                    {
+                        LST_TAG_ENTITY = sd.TagEntity;
+                        stationID = sd.Station;
+                        SENDING_TIME_MDEL = sd.SendTimeMdel;
+                        this.SendData();
+                    }
                 }
             }
         }
         public void SendData()
         {
-            foreach (TagEntity te in LST_TAG_ENTITY)
+            lock (SEND_LOCK)
             {
-                QUE_SEND.Enqueue(te);
+                foreach (TagEntity te in LST_TAG_ENTITY)
+                {
+                    QUE_SEND.Enqueue(te);
+                }
             }
             Thread th = new Thread(() => SendStatus(LST_TAG_ENTITY));
             th.IsBackground = true;
@@ -560,14 +578,19 @@ namespace ESL_Com
             }
 
             List<TagEntity> list = new List<TagEntity>();
-            while (QUE_SEND.Count != 0)
+            while (true)
             {
-                TagEntity te = QUE_SEND.Dequeue();
+                TagEntity te;
+                lock (SEND_LOCK)
+                {
+                    if (QUE_SEND.Count == 0) break;
+                    te = QUE_SEND.Dequeue();
+                }
                 list.Add(te);
                 if (list.Count == 10)
                 {
-                    Send(stationId, list);
                     WAIT_FOR_RETURN = list.Count;
+                    Send(stationId, list);
                     WORK_MODE = 1;
                     return;
                 }
@@ -599,30 +622,33 @@ namespace ESL_Com
                 }
 
                 Result r;
-                if (sendTimeMdel == 1)
+                if (SENDING_TIME_MDEL == 1)
                     r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T40s);
                 else
                     r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T10s);
                 if (r.Success)
                 {
+                    WAIT_FOR_RETURN = lstEntity.Count;
                     r = Server.Instance.Process();
                     if (!r.Success)
                     {
+                        WAIT_FOR_RETURN = 0;
                         foreach (TagEntity te in lstEntity)
                         {
                             GetResponseJson(stationId, te.TagId, "Failed", "0", "-255");
                         }
+                        SendAgain();
                     }
                 }
                 else
                 {
+                    WAIT_FOR_RETURN = 0;
                     foreach (TagEntity te in lstEntity)
                     {
                         GetResponseJson(stationId, te.TagId, "Failed", "0", "-255");
                     }
                     SendAgain();
                 }
-                WAIT_FOR_RETURN = lstEntity.Count;
             }
             catch (Exception e)
             {
@@ -631,24 +657,28 @@ namespace ESL_Com
                 {
                     GetResponseJson(stationId, te.TagId, "Failed", "0", "-255");
                 }
-                queue_sendData.Clear();
+                SendAgain();
             }
         }
         public void SendAgain()
         {
-            if (QUE_SEND.Count <= 0)
+            lock (SEND_LOCK)
             {
-                //调用发送下一个基站数据包方法
-                if (queue_sendData.Count > 0)
+                if (QUE_SEND.Count <= 0)
                 {
-                    queue_sendData.Dequeue();
+                    //调用发送下一个基站数据包方法
                     if (queue_sendData.Count > 0)
                     {
-                        Thread.Sleep(1000);
-                        SendData sd = queue_sendData.Peek();
-                        LST_TAG_ENTITY = sd.TagEntity;
-                        stationID = sd.Station;
-                        this.SendData();
+                        queue_sendData.Dequeue();
+                        if (queue_sendData.Count > 0)
+                        {
+                            Thread.Sleep(1000);
+                            SendData sd = queue_sendData.Peek();
+                            LST_TAG_ENTITY = sd.TagEntity;
+                            stationID = sd.Station;
+                            SENDING_TIME_MDEL = sd.SendTimeMdel;
+                            this.SendData();
+                        }
                     }
                 }
             }
