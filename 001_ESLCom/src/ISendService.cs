@@ -73,7 +73,7 @@ namespace ESL_Com
         /// <summary>
         /// 获取返回的data中的信息
         /// </summary>
-        void GetResponseJson(string station, string tagid, string status, string power,string singnal);
+        void GetResponseJson(string station, string tagid, string status, string power, string signal);
 
       
         /// <summary>

@@ -29,7 +29,7 @@ namespace ESL_Com
         /// <summary>
         /// 计时模式：0 为 T10，1 为 T40
         /// </summary>
-        private int sendTimeMdel;
+        private int sendTimeMode;
 
         public List<TagEntity> TagEntity { get { return tagEntity; } set { tagEntity = value; } }
 
@@ -46,6 +46,6 @@ namespace ESL_Com
         /// <summary>
         /// 计时模式：0 为 T10，1 为 T40
         /// </summary>
-        public int SendTimeMdel { get { return sendTimeMdel; } set { sendTimeMdel = value; } }
+        public int SendTimeMode { get { return sendTimeMode; } set { sendTimeMode = value; } }
     }
 }

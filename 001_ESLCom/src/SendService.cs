@@ -31,8 +31,8 @@ namespace ESL_Com
         public static Queue<TagEntity> QUE_SEND = new Queue<TagEntity>();
         private static int WAIT_FOR_RETURN = 0;
         public static int WORK_MODE = 0;
-        public static int sendTimeMdel = 0;
-        private static int SENDING_TIME_MDEL = 0;
+        public static int sendTimeMode = 0;
+        private static int SENDING_TIME_MODE = 0;
         private static readonly object SEND_LOCK = new object();
 
         public event Del GetResult;
@@ -184,11 +184,11 @@ namespace ESL_Com
                     ListTagEntity.Add(tagEntity);
                     bit.Dispose();
                 }
-                Result result1 = Server.Instance.SetData(station, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
-                if (result1.Success)
+                Result setResult = Server.Instance.SetData(station, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
+                if (setResult.Success)
                 {
-                    Result result2 = Server.Instance.Process();
-                    if (result2.Success)
+                    Result processResult = Server.Instance.Process();
+                    if (processResult.Success)
                     {
                         returnStr = "ok";
                     }
@@ -218,8 +218,7 @@ namespace ESL_Com
         {
             String returnStr = "";
             json = json.Replace(@"\", "");
-            String jsoncopy = json;
-            String[] entrys = jsoncopy.Split(',');
+            String[] entrys = json.Split(',');
             List<TagEntity> ListTagEntity = new List<TagEntity>();
             HashSet<String> hs_Station = new HashSet<String>();
             String sta = "";
@@ -259,11 +258,11 @@ namespace ESL_Com
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
-            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
-            if (result1.Success)
+            Result setResult = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T10s);
+            if (setResult.Success)
             {
-                Result result2 = Server.Instance.Process();
-                if (result2.Success)
+                Result processResult = Server.Instance.Process();
+                if (processResult.Success)
                 {
                     returnStr = "{\"result\":\"Success\"}";
                 }
@@ -288,8 +287,7 @@ namespace ESL_Com
         {
             String returnStr = "";
             json = json.Replace(@"\", "");
-            String jsoncopy = json;
-            String[] entrys = jsoncopy.Split(',');
+            String[] entrys = json.Split(',');
             List<TagEntity> ListTagEntity = new List<TagEntity>();
             HashSet<String> hs_Station = new HashSet<String>();
             String sta = "";
@@ -329,11 +327,11 @@ namespace ESL_Com
             }
             if (hs_Station.Count > 1) throw new Exception("{\"result\":\"The same package can not have other station!\"}");
 
-            Result result1 = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T40s);
-            if (result1.Success)
+            Result setResult = Server.Instance.SetData(sta, ListTagEntity, ProtocolType.Pixel, TimerMode.T40s);
+            if (setResult.Success)
             {
-                Result result2 = Server.Instance.Process();
-                if (result2.Success)
+                Result processResult = Server.Instance.Process();
+                if (processResult.Success)
                 {
                     returnStr = "{\"result\":\"Success\"}";
                 }
@@ -356,7 +354,7 @@ namespace ESL_Com
         public System.Drawing.Bitmap GetBitFromBase64(String pic)
         {
             byte[] bytedata = System.Convert.FromBase64String(pic);
-            MemoryStream stream = new System.IO.MemoryStream((byte[])bytedata, 0, bytedata.Length);
+            MemoryStream stream = new System.IO.MemoryStream(bytedata, 0, bytedata.Length);
             stream.Write(bytedata, 0, bytedata.Length);
             //转换成图片，复制一份，使位图不依赖已关闭的流
             System.Drawing.Bitmap bitmap;
@@ -376,13 +374,12 @@ namespace ESL_Com
             ms.Position = 0;
             ms.Read(arr, 0, (int)ms.Length);
             ms.Close();
-            String strRes = System.Convert.ToBase64String(arr);
-            return strRes;
+            return System.Convert.ToBase64String(arr);
         }
-        public void GetResponseJson(String station, String tagid, String status, String power, String singnal)
+        public void GetResponseJson(String station, String tagid, String status, String power, String signal)
         {
             //{ "5541/1A0022": { "status":"Ok","battery":0,"signal":-70},
-            String template = "\"" + station + "/" + tagid + "\":{\"status\":\"" + status + "\",\"battery\":" + power + ",\"signal\":" + singnal + "}";
+            String template = "\"" + station + "/" + tagid + "\":{\"status\":\"" + status + "\",\"battery\":" + power + ",\"signal\":" + signal + "}";
             SendService.sb_response.Append(template + ",");
         }
         public String GetAllTagResult()
@@ -394,7 +391,7 @@ namespace ESL_Com
         }
         public string SendTags_T10(string json)
         {
-            sendTimeMdel = 0;
+            sendTimeMode = 0;
             try
             {
                 this.ConvertjsonData(json);
@@ -407,7 +404,7 @@ namespace ESL_Com
         }
         public string SendTags_T40(string json)
         {
-            sendTimeMdel = 1;
+            sendTimeMode = 1;
             try
             {
                 this.ConvertjsonData(json);
@@ -427,8 +424,7 @@ namespace ESL_Com
             SendService.sb_response.Clear();//清空返回标签结果的内存数组
             List<jsonData> tagList = new List<jsonData>();
             json = json.Replace(@"\", "");
-            String jsoncopy = json;
-            String[] entrys = jsoncopy.Split(',');
+            String[] entrys = json.Split(',');
             HashSet<String> hs_Station = new HashSet<String>();
             foreach (string str in entrys)
             {
@@ -494,7 +490,7 @@ namespace ESL_Com
                 SendData sd = new SendData();
                 sd.TagEntity = ListTagEntity;
                 sd.Station = stationId;
-                sd.SendTimeMdel = sendTimeMdel;
+                sd.SendTimeMode = sendTimeMode;
                 this.SendData(sd);
             }
             if (list_all[1].Count > 0)
@@ -533,7 +529,7 @@ namespace ESL_Com
                     {
                         LST_TAG_ENTITY = sd.TagEntity;
                         stationID = sd.Station;
-                        SENDING_TIME_MDEL = sd.SendTimeMdel;
+                        SENDING_TIME_MODE = sd.SendTimeMode;
                         this.SendData();
                     }
                 }
@@ -622,7 +618,7 @@ namespace ESL_Com
                 }
 
                 Result r;
-                if (SENDING_TIME_MDEL == 1)
+                if (SENDING_TIME_MODE == 1)
                     r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T40s);
                 else
                     r = Server.Instance.SetData(stationId, lstEntity, ProtocolType.Pixel, TimerMode.T10s);
@@ -676,7 +672,7 @@ namespace ESL_Com
                             SendData sd = queue_sendData.Peek();
                             LST_TAG_ENTITY = sd.TagEntity;
                             stationID = sd.Station;
-                            SENDING_TIME_MDEL = sd.SendTimeMdel;
+                            SENDING_TIME_MODE = sd.SendTimeMode;
                             this.SendData();
                         }
                     }
