@@ -280,7 +280,7 @@ namespace Rendalor.SDK.Data.Payload
                     return string.Empty;
                 }
 
-                var payloadWakeupService = new PayloadWakupService(Assembler.CreatePayloadWakeupRespository());
+                var payloadWakeupService = new PayloadWakeupService(Assembler.CreatePayloadWakeupRespository());
                 return payloadWakeupService.GetPayload(payloadWakeupEntityList);
             }
             catch (SdkException ex) 
@@ -308,7 +308,7 @@ namespace Rendalor.SDK.Data.Payload
                     return string.Empty;
                 }
 
-                var payloadWakeupService = new PayloadWakupService(Assembler.CreatePayloadWakeupRespository());
+                var payloadWakeupService = new PayloadWakeupService(Assembler.CreatePayloadWakeupRespository());
                 return payloadWakeupService.GetPayloadV2(payloadWakeupEntityList[0]);
             }
             catch (SdkException ex)

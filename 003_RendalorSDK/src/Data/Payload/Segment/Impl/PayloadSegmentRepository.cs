@@ -177,40 +177,40 @@ namespace Rendalor.SDK.Data.Payload.Segment.Impl
                     ShowGe = Utils.ConverToBool(s[6])
                 };
 
-                ISegmnetEpop100Service segmnetEpop100Service = null;
+                ISegmentEpop100Service segmentEpop100Service = null;
                 if (Utils.GetINTLenth(Utils.getDoubleStr(s[0], 2)) == 3)
                 {
-                    segmnetEpop100Service =
-                        new SegmnetEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
+                    segmentEpop100Service =
+                        new SegmentEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
                 }
                 else if (Utils.GetINTLenth(Utils.getDoubleStr(s[0], 2)) == 2)
                 {
-                    segmnetEpop100Service =
-                        new SegmnetEpop100Service(Assembler.CreateSegmentEpop100Model1Repository());
+                    segmentEpop100Service =
+                        new SegmentEpop100Service(Assembler.CreateSegmentEpop100Model1Repository());
                 }
                 else if (Utils.GetINTLenth(Utils.getDoubleStr(s[0], 2)) == 1)
                 {
                     if (Utils.getDoubleStr(s[0], 2) == "0.00")
                     {
-                        segmnetEpop100Service =
-                            new SegmnetEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
+                        segmentEpop100Service =
+                            new SegmentEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
 
                     }
                     else
                     {
-                        segmnetEpop100Service =
-                            new SegmnetEpop100Service(Assembler.CreateSegmentEpop100Model2Repository());
+                        segmentEpop100Service =
+                            new SegmentEpop100Service(Assembler.CreateSegmentEpop100Model2Repository());
 
                     }
                 }
                 else
                 {
-                    segmnetEpop100Service =
-                        new SegmnetEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
+                    segmentEpop100Service =
+                        new SegmentEpop100Service(Assembler.CreateSegmentEpop100Model0Repository());
 
                 }
 
-                return segmnetEpop100Service.GetHexData(epop100Entity);
+                return segmentEpop100Service.GetHexData(epop100Entity);
 
             }
             catch (Exception ex)
@@ -247,10 +247,10 @@ namespace Rendalor.SDK.Data.Payload.Segment.Impl
                     Data2 = Utils.getDoubleStr(s[2], 0),
                     Data3 = Utils.getDoubleStr(s[3], 0)
                 };
-                ISegmnet170Service segmnet170Service =
-                    new Segmnet170Service(Assembler.CreateSegment170Repository());
+                ISegment170Service segment170Service =
+                    new Segment170Service(Assembler.CreateSegment170Repository());
 
-                return segmnet170Service.GetHexData(esl170Entity);
+                return segment170Service.GetHexData(esl170Entity);
             }
             catch (Exception ex)
             {

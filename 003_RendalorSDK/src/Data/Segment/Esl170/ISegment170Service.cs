@@ -1,6 +1,6 @@
 namespace Rendalor.SDK.Data.Segment.Esl170
 {
-    interface ISegmnet170Service
+    interface ISegment170Service
     {
         string GetHexData(Esl170Entity segment);
     }

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 
 namespace Rendalor.SDK.Data.Payload.Wakeup.Impl
 {
-    internal class PayloadWakupService : IPayloadWakeupService
+    internal class PayloadWakeupService : IPayloadWakeupService
     {
         private readonly IPayloadWakeupRespository payloadWakeupRespository;
 
-        public PayloadWakupService(IPayloadWakeupRespository payloadWakeupRespository)
+        public PayloadWakeupService(IPayloadWakeupRespository payloadWakeupRespository)
         {
             this.payloadWakeupRespository = payloadWakeupRespository;
         }

@@ -3,11 +3,11 @@ using Rendalor.SDK.Exceptions;
 
 namespace Rendalor.SDK.Data.Segment.Epop.Impl
 {
-    internal class SegmnetEpop100Service : ISegmnetEpop100Service
+    internal class SegmentEpop100Service : ISegmentEpop100Service
     {
         private readonly ISegmentEpop100Repository segmentEpop100Repository;
 
-        public SegmnetEpop100Service(ISegmentEpop100Repository segmentEpop100Repository)
+        public SegmentEpop100Service(ISegmentEpop100Repository segmentEpop100Repository)
         {
             this.segmentEpop100Repository = segmentEpop100Repository;
         }

@@ -2,11 +2,11 @@ using System;
 
 namespace Rendalor.SDK.Data.Segment.Esl170.Impl
 {
-    internal class Segmnet170Service : ISegmnet170Service
+    internal class Segment170Service : ISegment170Service
     {
         private readonly ISegment170Repository segment170Repository;
 
-        public Segmnet170Service(ISegment170Repository segment170Repository)
+        public Segment170Service(ISegment170Repository segment170Repository)
         {
             this.segment170Repository = segment170Repository;
         }

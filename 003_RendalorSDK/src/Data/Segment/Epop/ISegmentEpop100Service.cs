@@ -1,6 +1,6 @@
 namespace Rendalor.SDK.Data.Segment.Epop
 {
-    interface ISegmnetEpop100Service
+    interface ISegmentEpop100Service
     {
         string GetHexData(Epop100Entity segment);
     }
