@@ -165,7 +165,7 @@ namespace Rendalor.SDK.ApService
                 Log.Info("已发送数据，等待基站响应");
 
                 _client._air = DateTime.Now;
-                _expire = new Timer(OnTimeout, DateTime.Now.ToString(CultureInfo.InvariantCulture), REQ_TIMEOUT, -1);
+                _expire = new Timer(OnTimeout, DateTime.Now.ToString(CultureInfo.InvariantCulture), REQ_TIMEOUT, Timeout.Infinite);
                 _client.Linker.Send(_data);
 
                 //数据已发送成功
@@ -173,7 +173,7 @@ namespace Rendalor.SDK.ApService
                 {
                     return;
                 }
-                _expire.Change(-1, -1);
+                _expire.Change(Timeout.Infinite, Timeout.Infinite);
                 _expire.Dispose();
                 _expire = null;
                 OnPushSucs();
@@ -185,7 +185,7 @@ namespace Rendalor.SDK.ApService
 
                 if (expire != null)
                 {
-                    expire.Change(-1, -1);
+                    expire.Change(Timeout.Infinite, Timeout.Infinite);
                     expire.Dispose();
                 }
 
@@ -199,7 +199,7 @@ namespace Rendalor.SDK.ApService
                     return;
                 }
 
-                _expire.Change(-1, -1);
+                _expire.Change(Timeout.Infinite, Timeout.Infinite);
                 _expire.Dispose();
                 _expire = null;
                 Log.Info(string.Format("基站响应:{0}", data));
@@ -283,7 +283,7 @@ namespace Rendalor.SDK.ApService
                     {
                         return;
                     }
-                    _expire.Change(-1, -1);
+                    _expire.Change(Timeout.Infinite, Timeout.Infinite);
                     Log.Error(string.Format("基站:{0} 时钟:{1} 错误:响应超时 STATION_ERROR", _client._id, obj));
                     Log.Error("强制将基站转成成功状态");
                     _expire.Dispose();
@@ -320,7 +320,7 @@ namespace Rendalor.SDK.ApService
             public void OnEntry()
             {
                 _client._air = DateTime.Now;
-                _expire = new Timer(OnTimeout, DateTime.Now.ToString(CultureInfo.InvariantCulture), RES_TIMEOUT, -1);
+                _expire = new Timer(OnTimeout, DateTime.Now.ToString(CultureInfo.InvariantCulture), RES_TIMEOUT, Timeout.Infinite);
             }
 
             public void OnExit()
@@ -328,7 +328,7 @@ namespace Rendalor.SDK.ApService
                 var expire = _expire;
                 if (expire != null)
                 {
-                    expire.Change(-1, -1);
+                    expire.Change(Timeout.Infinite, Timeout.Infinite);
                     expire.Dispose();
                 }
 
@@ -342,7 +342,7 @@ namespace Rendalor.SDK.ApService
                     return;
                 }
 
-                _expire.Change(-1, -1);
+                _expire.Change(Timeout.Infinite, Timeout.Infinite);
                 _expire.Dispose();
                 _expire = null;
                 data = data.Trim('$');
@@ -404,7 +404,7 @@ namespace Rendalor.SDK.ApService
                         return;
                     }
                     Log.Info(string.Format("基站:{0} 时钟:{1} 错误:反馈超时 STATION_ERROR", _client._id, obj));
-                    _expire.Change(-1, -1);
+                    _expire.Change(Timeout.Infinite, Timeout.Infinite);
                     _expire.Dispose();
                     _expire = null;
                     Log.Error("等待基站反馈数据超时");
@@ -431,8 +431,8 @@ namespace Rendalor.SDK.ApService
 
         internal event EventHandler<CachedEventArgs> CachedEvent
         {
-            add { Cacehed += value; }
-            remove { Cacehed -= value; }
+            add { Cached += value; }
+            remove { Cached -= value; }
         }
 
         internal event EventHandler<StationEventArg> StationEvent
@@ -449,7 +449,7 @@ namespace Rendalor.SDK.ApService
 
         #endregion
         #region Eventes
-        private event EventHandler<CachedEventArgs> Cacehed;
+        private event EventHandler<CachedEventArgs> Cached;
         private event EventHandler<StationEventArg> Station;
         private event EventHandler<UpdateResEventArg> UpdateRes;
         #endregion
@@ -480,7 +480,7 @@ namespace Rendalor.SDK.ApService
                 List<string> stationList = new List<string>();
                 lock (_clients)
                 {
-                    stationList.AddRange(_clients.Where(clinet => !(clinet.Status is StatusOffline)).Select(clinet => clinet._id));
+                    stationList.AddRange(_clients.Where(client => !(client.Status is StatusOffline)).Select(client => client._id));
                 }
                 return stationList;
             }
@@ -570,7 +570,7 @@ namespace Rendalor.SDK.ApService
                 }
 
                 var id = Utils.GetSubString(data, 0, 2);
-                var flag = (Stationflag)(Utils.GetSubString(data, 3, 1) == "0" ? 0 : 1);
+                var flag = Utils.GetSubString(data, 3, 1) == "0" ? Stationflag.Idle : Stationflag.Busy;
                 OnCached(flag.Equals(Stationflag.Busy) ? new CachedEventArgs(id, true) : new CachedEventArgs(id, false));
                 OnRegStation(new StationEventArg(id, ipinfo, true));
                 Log.Info(string.Format("基站:{0} IP:{1} 上线:{2}", id, ipinfo, true));
@@ -585,7 +585,7 @@ namespace Rendalor.SDK.ApService
                     client.Status = new StatusInitial(client);
                     client.UpdateRes = UpdateRes;
                     client.Station = Station;
-                    client.Cacehed = Cacehed;
+                    client.Cached = Cached;
                     _clients.Add(client);
                 }
                 Monitor.Exit(_clients);
@@ -599,9 +599,9 @@ namespace Rendalor.SDK.ApService
         #region OnEvent
         internal void OnCached(CachedEventArgs args)
         {
-            if (Cacehed != null)
+            if (Cached != null)
             {
-                Cacehed(this, args);
+                Cached(this, args);
             }
         }
 
@@ -747,33 +747,33 @@ namespace Rendalor.SDK.ApService
         #region STATUS
 
 
-        private void TransStatus(string id, IStationStatus iStatus1, IStationStatus iStatus2)
+        private void TransStatus(string id, IStationStatus oldStatus, IStationStatus newStatus)
         {
-            string status1 = string.Empty;
-            if (iStatus1 is StatusInitial)
+            string oldName = string.Empty;
+            if (oldStatus is StatusInitial)
             {
-                status1 = "初始化";
+                oldName = "初始化";
             }
-            else if (iStatus1 is StatusIdle)
+            else if (oldStatus is StatusIdle)
             {
-                status1 = "空闲";
+                oldName = "空闲";
             }
-            else if (iStatus1 is StatusReq)
+            else if (oldStatus is StatusReq)
             {
-                status1 = "发送";
+                oldName = "发送";
             }
-            else if (iStatus1 is StatusRes)
+            else if (oldStatus is StatusRes)
             {
-                status1 = "接受";
+                oldName = "接受";
 
             }
-            else if (iStatus1 is StatusOffline)
+            else if (oldStatus is StatusOffline)
             {
-                status1 = "离线";
+                oldName = "离线";
             }
 
-            string status2 = string.Empty;
-            if (iStatus2 is StatusInitial)
+            string newName = string.Empty;
+            if (newStatus is StatusInitial)
             {
                 if (StationList.WorkingStationList.IndexOf(id) > -1)
                 {
@@ -783,9 +783,9 @@ namespace Rendalor.SDK.ApService
                 {
                     StationList.OnlineStationList.Remove(id);
                 }
-                status2 = "初始化";
+                newName = "初始化";
             }
-            else if (iStatus2 is StatusIdle)
+            else if (newStatus is StatusIdle)
             {
                 if (StationList.WorkingStationList.IndexOf(id) > -1)
                 {
@@ -795,9 +795,9 @@ namespace Rendalor.SDK.ApService
                 {
                     StationList.OnlineStationList.Add(id);
                 }
-                status2 = "空闲";
+                newName = "空闲";
             }
-            else if (iStatus2 is StatusReq)
+            else if (newStatus is StatusReq)
             {
                 if (StationList.OnlineStationList.IndexOf(id) == -1)
                 {
@@ -807,10 +807,10 @@ namespace Rendalor.SDK.ApService
                 {
                     StationList.WorkingStationList.Add(id);
                 }
-                status2 = "发送";
+                newName = "发送";
 
             }
-            else if (iStatus2 is StatusRes)
+            else if (newStatus is StatusRes)
             {
                 if (StationList.OnlineStationList.IndexOf(id) == -1)
                 {
@@ -820,9 +820,9 @@ namespace Rendalor.SDK.ApService
                 {
                     StationList.WorkingStationList.Add(id);
                 }
-                status2 = "接受";
+                newName = "接受";
             }
-            else if (iStatus2 is StatusOffline)
+            else if (newStatus is StatusOffline)
             {
                 if (StationList.WorkingStationList.IndexOf(id) > -1)
                 {
@@ -832,10 +832,10 @@ namespace Rendalor.SDK.ApService
                 {
                     StationList.OnlineStationList.Remove(id);
                 }
-                status2 = "离线";
+                newName = "离线";
             }
 
-            Log.Info(string.Format("基站: {0} 状态转换: {1} -> {2}", _id, status1, status2));
+            Log.Info(string.Format("基站: {0} 状态转换: {1} -> {2}", _id, oldName, newName));
         }
 
 
