@@ -608,13 +608,13 @@ namespace Rendalor.SDK.Core
                     UpdateStationId = tagEntity.UpdateStationId
                 };
 
-                var digitEntityList = tagEntity.DataList.Select(tag => new SegmentEntity
+                var segmentEntityList = tagEntity.DataList.Select(tag => new SegmentEntity
                 {
                     Index = tag.Index,
                     Data = tag.Data,
                     InvertColor = tag.InvertColor
                 }).ToList();
-                payloadSegment.Content = digitEntityList;
+                payloadSegment.Content = segmentEntityList;
                 return payloadSegment;
             }
             catch (SdkException exception)
@@ -807,12 +807,12 @@ namespace Rendalor.SDK.Core
             return Result.Fail;
         }
 
-        public Result SetSleep(string stationID,List<TagEntity> LST_TAG_ENTITY,int  Timer2)
+        public Result SetSleep(string stationID, List<TagEntity> tagEntityList, int timer)
         {
             try
             {
-                var packEntity = GetPackageEntityForBroadcast(stationID, LST_TAG_ENTITY);
-                var sendData = GetSleepData(packEntity, stationID, Timer2);
+                var packEntity = GetPackageEntityForBroadcast(stationID, tagEntityList);
+                var sendData = GetSleepData(packEntity, stationID, timer);
                 var setDataResult = SetData(stationID, new Data
                 {
                     SendData = sendData,
@@ -843,10 +843,10 @@ namespace Rendalor.SDK.Core
             }
             else
             {
-                var tagArray2 = tagEntityList.ToList();
-                tagArray2.Sort((x, y) => int.Parse(x.TagId, NumberStyles.HexNumber).CompareTo(int.Parse(y.TagId, NumberStyles.HexNumber)));             
-                payloadEntities.Add(new PayloadDigitEntity { TagId = tagArray2[0].TagId, StationId = stationID });
-                payloadEntities.Add(new PayloadDigitEntity { TagId = tagArray2[tagArray2.Count - 1].TagId, StationId = stationID });
+                var sortedTags = tagEntityList.ToList();
+                sortedTags.Sort((x, y) => int.Parse(x.TagId, NumberStyles.HexNumber).CompareTo(int.Parse(y.TagId, NumberStyles.HexNumber)));             
+                payloadEntities.Add(new PayloadDigitEntity { TagId = sortedTags[0].TagId, StationId = stationID });
+                payloadEntities.Add(new PayloadDigitEntity { TagId = sortedTags[sortedTags.Count - 1].TagId, StationId = stationID });
 
             }
             var packEntity = new PackEntity { LoadEntity = payloadEntities };
