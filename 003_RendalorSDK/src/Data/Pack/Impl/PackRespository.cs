@@ -98,13 +98,11 @@ namespace Rendalor.SDK.Data.Pack.Impl
 			if (lastId == null) throw new SdkException(Result.InvalidOffset, "Last id is null ");
 
 			var shortFirstId = 0;
-			var tryShortFirstResult = Utils.TryParseHexNumber(firstId, out shortFirstId);
-			if (!tryShortFirstResult)
+			if (!Utils.TryParseHexNumber(firstId, out shortFirstId))
 				throw new SdkException(Result.InvalidTagId, "Invalid tag id:{0}", firstId);
 
 			var shortLastId = 0;
-			var tryShortLastResult = Utils.TryParseHexNumber(lastId, out shortLastId);
-			if (!tryShortLastResult)
+			if (!Utils.TryParseHexNumber(lastId, out shortLastId))
 				throw new SdkException(Result.InvalidTagId, "Invalid tag id:{0}", lastId);
 
 			var span = shortLastId - shortFirstId;
@@ -123,13 +121,11 @@ namespace Rendalor.SDK.Data.Pack.Impl
 			var lastId = tagIDList.LastOrDefault();
 
 			var shortFirstId = 0;
-			var tryShortFirstResult = Utils.TryParseHexNumber(firstId, out shortFirstId);
-			if (!tryShortFirstResult)
+			if (!Utils.TryParseHexNumber(firstId, out shortFirstId))
 				throw new SdkException(Result.InvalidTagId, "Invalid tag id:{0}", firstId);
 
 			var shortLastId = 0;
-			var tryShortLastResult = Utils.TryParseHexNumber(lastId, out shortLastId);
-			if (!tryShortLastResult)
+			if (!Utils.TryParseHexNumber(lastId, out shortLastId))
 				throw new SdkException(Result.InvalidTagId, "Invalid tag id:{0}", lastId);
 
 			var span = shortLastId - shortFirstId;
@@ -214,8 +210,8 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		public string GetWakeupData(List<string> tagIDList, string stationId, int timer)
 		{
 			var wakeupString = string.Empty;
-			var firstLableID = tagIDList[0];
-			var lastLableID = tagIDList[tagIDList.Count - 1];
+			var firstLabelID = tagIDList[0];
+			var lastLabelID = tagIDList[tagIDList.Count - 1];
 			var offset = GetOffset(tagIDList);
 
 			if (string.IsNullOrEmpty(stationId.Trim()))
@@ -224,10 +220,10 @@ namespace Rendalor.SDK.Data.Pack.Impl
 					0x0A,
 					tagIDList.Count == 1 ? 0x01 : 0x02,
 					"0101",
-					firstLableID,
+					firstLabelID,
 					offset,
 					"41",
-					GetWakeupDataPart(firstLableID, lastLableID),
+					GetWakeupDataPart(firstLabelID, lastLabelID),
 					timer);
 			}
 			else
@@ -237,10 +233,10 @@ namespace Rendalor.SDK.Data.Pack.Impl
 					tagIDList.Count == 1 ? 0x01 : 0x02,
 					"0101",
 					stationId,
-					firstLableID,
+					firstLabelID,
 					offset,
 					"41",
-					GetWakeupDataPart(firstLableID, lastLableID),
+					GetWakeupDataPart(firstLabelID, lastLabelID),
 					timer);
 			}
 			return wakeupString;
@@ -255,8 +251,8 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		public string GetSleepData(List<string> tagIDList, string stationId)
 		{
 			var sleepString = string.Empty;
-			var firstLableID = tagIDList[0];
-			var lastLableID = tagIDList[tagIDList.Count - 1];
+			var firstLabelID = tagIDList[0];
+			var lastLabelID = tagIDList[tagIDList.Count - 1];
 			var offset = GetOffset(tagIDList);
 
 			sleepString = string.Format("{0:X2}000000{1:X2}{2}HT*04EA55A5{3}{4}HT!06{5}{6}32",
@@ -264,7 +260,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 					tagIDList.Count == 1 ? 0x01 : 0x02,
 					"0101",
 					"42",
-					GetWakeupDataPart(firstLableID, lastLableID), firstLableID, offset);
+					GetWakeupDataPart(firstLabelID, lastLabelID), firstLabelID, offset);
 
 			return sleepString;
 		}
@@ -287,8 +283,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		/// <returns></returns>
 		public string GetStartId(PackEntity packEntity)
 		{
-			var first = packEntity.LoadEntity.OrderBy(p => p.TagId).Select(p => p.TagId.ToUpper()).FirstOrDefault();
-			return first;
+			return packEntity.LoadEntity.OrderBy(p => p.TagId).Select(p => p.TagId.ToUpper()).FirstOrDefault();
 		}
 
 		#region Pack990协议方法
@@ -321,7 +316,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		/// <returns></returns>
 		public static IPayloadEntity GetStartLabel(IOrderedEnumerable<IPayloadEntity> lst)
 		{
-			return lst.FirstOrDefault(); ;
+			return lst.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -331,7 +326,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		/// <returns></returns>
 		private static IPayloadEntity GetEndLabel(IOrderedEnumerable<IPayloadEntity> lst)
 		{
-			return lst.LastOrDefault(); ;
+			return lst.LastOrDefault();
 		}
 
 		/// <summary>
@@ -374,7 +369,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 		public string GetPackBootAreaData(int count, string protocol, TimerMode tm)
 		{
 			return string.Format("{0}{1}{2}{3}", tm == TimerMode.T10s ? "0A" : "29",
-				GetIndexFlag(), GetLableEntityCount(count), protocol);
+				GetIndexFlag(), GetLabelEntityCount(count), protocol);
 		}
 
 		public string GetIndexFlag()
@@ -382,7 +377,7 @@ namespace Rendalor.SDK.Data.Pack.Impl
 			return "000000";
 		}
 
-		public string GetLableEntityCount(int count)
+		public string GetLabelEntityCount(int count)
 		{
 			return count.ToString("X2");
 		}
@@ -434,17 +429,17 @@ namespace Rendalor.SDK.Data.Pack.Impl
 			}
 			int count = packEntity.LoadEntity.Count;
 			var pack = new StringBuilder();
-			int num = packEntity.LoadEntity.Count / 16 + (packEntity.LoadEntity.Count % 16 > 0 ? 1 : 0);
-			for (int j = 0; j < num; j++)
+			int segmentCount = packEntity.LoadEntity.Count / 16 + (packEntity.LoadEntity.Count % 16 > 0 ? 1 : 0);
+			for (int j = 0; j < segmentCount; j++)
 			{
-				bool flag = j == num - 1;
+				bool isLast = j == segmentCount - 1;
 				string data = string.Empty;
 				for (int i = j * 16; i < (j + 1) * 16 && i < count; i++)
 				{
 					data += packEntity.LoadEntity[i].TagId;
 				}
 				pack.AppendFormat("HT${0:X2}{1}{2:X}{3:X}FA{4}",
-					flag ? 0x05 + (count - j * 16) * 3 : 0x35, firstLabelID, num, j + 1, data);
+					isLast ? 0x05 + (count - j * 16) * 3 : 0x35, firstLabelID, segmentCount, j + 1, data);
 			}
 
 			return pack.ToString();
@@ -455,13 +450,13 @@ namespace Rendalor.SDK.Data.Pack.Impl
 			var pack = new StringBuilder();
 			foreach (PayloadEntity entity in packageEntity.LoadEntity)
 			{
-				var lableData = GetLabelData(entity);
-				var num = lableData.Length / 96 + (lableData.Length % 96 > 0 ? 1 : 0);
-				for (int i = 0; i < num; i++)
+				var labelData = GetLabelData(entity);
+				var segmentCount = labelData.Length / 96 + (labelData.Length % 96 > 0 ? 1 : 0);
+				for (int i = 0; i < segmentCount; i++)
 				{
-					bool flag = i == num - 1;
-					string data = lableData.Length > (i + 1) * 96 ? lableData.Substring(i * 96, 96) : lableData.Substring(i * 96);
-					pack.AppendFormat("HT{0}{1:X2}{2}{3:X}{4:X}{5}{6}", flag ? "#" : "&", flag ? data.Length / 2 + 5 : 0x35, entity.TagId, num, i + 1,
+					bool isLast = i == segmentCount - 1;
+					string data = labelData.Length > (i + 1) * 96 ? labelData.Substring(i * 96, 96) : labelData.Substring(i * 96);
+					pack.AppendFormat("HT{0}{1:X2}{2}{3:X}{4:X}{5}{6}", isLast ? "#" : "&", isLast ? data.Length / 2 + 5 : 0x35, entity.TagId, segmentCount, i + 1,
 						PayloadUtils.GetPatternId(entity.UpdateStationId ? Enum.Pattern.UpdatedStationId : entity.Pattern),
 						data);
 				}
@@ -493,16 +488,16 @@ namespace Rendalor.SDK.Data.Pack.Impl
 
 			foreach (PayloadEntity entity in packageEntity.LoadEntity)
 			{
-				var lableData = protocolType == ProtocolType.ASCII
+				var labelData = protocolType == ProtocolType.ASCII
 										 ? GetLabelData(entity) : (entity.UpdateStationId ? "0500000000" + entity.StationId : "")
 										 + GetImageData(entity);
-				var num = lableData.Length / lastLen + (lableData.Length % lastLen > 0 ? 1 : 0);
+				var segmentCount = labelData.Length / lastLen + (labelData.Length % lastLen > 0 ? 1 : 0);
 				string ptId = PayloadUtils.GetPatternId(entity.UpdateStationId ? Enum.Pattern.UpdatedStationId : entity.Pattern);
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < segmentCount; i++)
 				{
-					bool flag = i == num - 1;
-					string data = lableData.Length > (i + 1) * lastLen ? lableData.Substring(i * lastLen, lastLen) : lableData.Substring(i * lastLen);
-					pack.AppendFormat(format, flag ? "#" : "&", flag ? data.Length / 2 + another : firstLen, entity.TagId, num, i + 1,
+					bool isLast = i == segmentCount - 1;
+					string data = labelData.Length > (i + 1) * lastLen ? labelData.Substring(i * lastLen, lastLen) : labelData.Substring(i * lastLen);
+					pack.AppendFormat(format, isLast ? "#" : "&", isLast ? data.Length / 2 + another : firstLen, entity.TagId, segmentCount, i + 1,
 						ptId,
 						data);
 				}
