@@ -13,10 +13,10 @@ namespace Rendalor.SDK.Data
 
         public override string ToString()
         {
-            return GetCordinate();
+            return GetCoordinate();
         }
 
-        private string GetCordinate()
+        private string GetCoordinate()
         {
             uint result;
             if (X > 0xFF)

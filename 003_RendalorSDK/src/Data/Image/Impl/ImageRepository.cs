@@ -44,45 +44,45 @@ namespace Rendalor.SDK.Data.Image.Impl
         {
             System.IO.FileStream fileStream = null;
             System.Drawing.Graphics graphics = null;
-            System.Drawing.Image dotMatrirxImage = null;
+            System.Drawing.Image dotMatrixImage = null;
             Bitmap newImage = null;
             try
             {
                 fileStream = new System.IO.FileStream(image.Data, System.IO.FileMode.Open, System.IO.FileAccess.Read,
                                                       System.IO.FileShare.ReadWrite);
-                dotMatrirxImage = System.Drawing.Image.FromStream(fileStream, true);
-                double dotMarixWidth = dotMatrirxImage.Width;
-                double dotMarixHeight = dotMatrirxImage.Height;
-                var remainder = dotMarixHeight%8;
+                dotMatrixImage = System.Drawing.Image.FromStream(fileStream, true);
+                double dotMatrixWidth = dotMatrixImage.Width;
+                double dotMatrixHeight = dotMatrixImage.Height;
+                var remainder = dotMatrixHeight%8;
                 if (Math.Abs(remainder) > 0)
                 {
-                    dotMarixHeight -= remainder;
+                    dotMatrixHeight -= remainder;
                 }
-                if (dotMarixWidth*dotMarixHeight/8 <= 400)
+                if (dotMatrixWidth*dotMatrixHeight/8 <= 400)
                 {
-                    return new Bitmap(dotMatrirxImage);
+                    return new Bitmap(dotMatrixImage);
                 }
 
-                var newDotMarixHeight = Math.Sqrt(3200*(dotMarixHeight/(double) dotMarixWidth));
-                double newremainder = newDotMarixHeight%8;
-                if (Math.Abs(newDotMarixHeight) > 0)
+                var newDotMatrixHeight = Math.Sqrt(3200*(dotMatrixHeight/dotMatrixWidth));
+                double newremainder = newDotMatrixHeight%8;
+                if (Math.Abs(newDotMatrixHeight) > 0)
                 {
-                    newDotMarixHeight -= newremainder;
+                    newDotMatrixHeight -= newremainder;
                 }
-                double newDotMarixWidth = (dotMarixWidth/(double) dotMarixHeight)*newDotMarixHeight;
+                double newDotMatrixWidth = (dotMatrixWidth/dotMatrixHeight)*newDotMatrixHeight;
 
-                int usefulDotMarixWidth = Convert.ToInt32(newDotMarixWidth);
-                int usefulDotMarixHeight = Convert.ToInt32(newDotMarixHeight);
+                int usefulDotMatrixWidth = Convert.ToInt32(newDotMatrixWidth);
+                int usefulDotMatrixHeight = Convert.ToInt32(newDotMatrixHeight);
 
-                newImage = new Bitmap(usefulDotMarixWidth, usefulDotMarixHeight);
+                newImage = new Bitmap(usefulDotMatrixWidth, usefulDotMatrixHeight);
 
                 graphics = Graphics.FromImage(newImage);
                 graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 graphics.Clear(Color.White);
-                graphics.DrawImage(dotMatrirxImage,
+                graphics.DrawImage(dotMatrixImage,
                                    new Rectangle(0, 0, newImage.Width, newImage.Height),
-                                   new Rectangle(0, 0, dotMatrirxImage.Width, dotMatrirxImage.Height),
+                                   new Rectangle(0, 0, dotMatrixImage.Width, dotMatrixImage.Height),
                                    GraphicsUnit.Pixel);
 
                 var path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
@@ -114,9 +114,9 @@ namespace Rendalor.SDK.Data.Image.Impl
                 {
                     newImage.Dispose();
                 }
-                if (dotMatrirxImage != null)
+                if (dotMatrixImage != null)
                 {
-                    dotMatrirxImage.Dispose();
+                    dotMatrixImage.Dispose();
                 }
             }
         }
