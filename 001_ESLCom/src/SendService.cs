@@ -121,7 +121,7 @@ namespace ESL_Com
                                 break;
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     { }
                     #endregion
 
@@ -646,7 +646,7 @@ namespace ESL_Com
                     SendAgain();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 WAIT_FOR_RETURN = 0;
                 foreach (TagEntity te in lstEntity)
